@@ -195,6 +195,9 @@ public abstract class Core :MonoBehaviour {
 		
 	}
 	
+	// A destroyed Core stops answering buttons and messages.
+	void OnDestroy(){ disable(); }
+	
 	private void _ReciveMessage_event (string func, int from, int to)	{
 		
 		if(to == number){
