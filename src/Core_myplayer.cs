@@ -171,7 +171,8 @@ public class Core_myplayer : Core {
 			}
 		}
 
-		Destroy(obj);
+		// The rows are made afresh, so each row's index matches the shortened playlist.
+		FillPlaylist();
 	}
 	
 	void playtrack(GameObject obj) {
@@ -332,7 +333,7 @@ public class Core_myplayer : Core {
 		FFT.Fft(LData, tmpD_l, 1);
 		FFT.Fft(RData, tmpD_i, 1);
 
-		for (int i = 0; i < (spectrum.Length/2); i++) {
+		for (int i = 0; i < spectrum.Length; i++) {
 			spectrum[i] = Mathf.Sqrt( (LData[i]*LData[i]) + (tmpD_l[i]*tmpD_l[i])) + Mathf.Sqrt( (RData[i]*RData[i]) + (tmpD_i[i]*tmpD_i[i]));
 		}
 		

@@ -86,6 +86,19 @@ public class AudioTests : Scene
 	}
 
 	[Fact]
+	public void RowsAfterASwipedRowPlayTheTrackTheyName()
+	{
+		Load(1, Wav("a.wav", 440, 1));
+		Load(1, Wav("b.wav", 440, 1));
+		Load(1, Wav("c.wav", 440, 1));
+		Run("drag grid1/0 350 0", "wait 0.1");
+		Run("click " + Row("grid1", "c"));
+		Assert.Equal("c", Deck(1).clip.name);
+		Run("click " + Row("grid1", "b"));
+		Assert.Equal("b", Deck(1).clip.name);
+	}
+
+	[Fact]
 	public void AutoNextPausesThisDeckAndStartsTheOther()
 	{
 		Load(1, Wav("a.wav", 440, 2));
@@ -107,6 +120,15 @@ public class AudioTests : Scene
 		Assert.True(bars[7] < bars[2] / 10);
 		Run("click play1", "wait 0.1");
 		Assert.Equal(0, Get<UISlider>("band1_2").value);
+	}
+
+	[Fact]
+	public void TopBarsFollowTheHighestBands()
+	{
+		Load(1, Wav("a.wav", 15000, 2));
+		Run("click grid1/0", "wait 0.5");
+		Assert.True(Get<UISlider>("band1_8").value > 0.002f);
+		Assert.True(Get<UISlider>("band1_9").value > 0.002f);
 	}
 
 	[Fact]
