@@ -211,7 +211,7 @@ public static class Levels
 		Plain("changescene").AddComponent<changescene>().N = 1;
 	}
 
-	static GameObject Knob(string name, GameObject deck, string func, float value)
+	static void Knob(string name, GameObject deck, string func, float value)
 	{
 		GameObject go = Obj(name);
 		UIKnob knob = go.AddComponent<UIKnob>();
@@ -223,7 +223,6 @@ public static class Levels
 		knob._audio = deck.GetComponent<AudioSource>();
 		knob.func = func;
 		knob.default_value = value;
-		return go;
 	}
 
 	static void Inventory()
