@@ -70,7 +70,7 @@ public static class Host
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	/// <summary>NAME, or NAME/i for its i-th child (NAME/i/j further down); active objects only.</summary>
-	static GameObject Find(string name)
+	public static GameObject Find(string name)
 	{
 		string[] parts = name.Split('/');
 		GameObject go = GameObject.Find(parts[0]);

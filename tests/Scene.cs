@@ -33,13 +33,8 @@ public abstract class Scene : IDisposable
 	}
 
 	protected static string Run(params string[] lines) { return string.Concat(lines.Select(Host.Exec)); }
-	/// <summary>NAME, or NAME/i for its i-th child.</summary>
-	protected static GameObject Obj(string name)
-	{
-		string[] parts = name.Split('/');
-		GameObject go = GameObject.Find(parts[0]);
-		return parts.Length == 1 || go == null ? go : go.transform.GetChild(int.Parse(parts[1])).gameObject;
-	}
+	/// <summary>An active object by its typed NAME, as the host finds it.</summary>
+	protected static GameObject Obj(string name) { return Host.Find(name); }
 	protected static T Get<T>(string name) { return Obj(name).GetComponent<T>(); }
 	protected static string Sprite(string button) { return Obj(button).transform.FindChild("Background").GetComponent<UISprite>().spriteName; }
 	protected static string Label(string name) { return Obj(name).transform.FindChild("Label").GetComponent<UILabel>().text; }
