@@ -101,7 +101,8 @@ public class Core_CrossFader : Core {
 
 	// Use this for initialization
 	void Start () {
-		
+		// swop's gains outlive the level, so they follow this level's fader from the start.
+		OnValueChange();
 	} 
 	private void OnDoubleClick(){
 		

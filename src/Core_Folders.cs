@@ -357,8 +357,8 @@ public class Core_Folders : Core {
 	
 	
 	/// <summary>
-	/// Takes the last three characters, case-sensitive, so ".MP3" does not match; needs a length of
-	/// at least 3.
+	/// Takes the last three characters in lower case, so ".MP3" gives "mp3"; needs a length of at
+	/// least 3.
 	/// </summary>
 	private string GetPostfixByPath(string path){
 		
@@ -367,7 +367,7 @@ public class Core_Folders : Core {
 		for (int i= path.Length-3; i < path.Length; i++) { buff += path[i]; }
 		
 		
-		return buff;
+		return buff.ToLower();
 	}
 	
 	IEnumerator DoLoadAudioFile(float waitTime, string path, GameObject _this)

@@ -8,8 +8,8 @@ using System.Collections.Generic;
 public class Core_Panels : Core 
 {
 	/// <summary>
-	/// One open flag per side, so two buttons on the same side share it; a second button there
-	/// toggles the flag even if its own panel was not the one opened.
+	/// One open flag per side, shared by the side's buttons; a second button there first closes
+	/// the panel that is open, then opens its own.
 	/// </summary>
 	private bool isOpenTop = false;
 	private bool isOpenLeft = false;
@@ -123,6 +123,7 @@ public class Core_Panels : Core
 	/// </summary>
 	private void doCloseLeft(GameObject obj)
 	{
+		if (OpenedLeft != null && OpenedLeft != obj) doCloseLeft(OpenedLeft);
 		addDelegate(panelsControl[obj], isOpenLeft, GetFunc(obj));
 		OpenClose(panelsControl[obj], isOpenLeft);
 		isOpenLeft = !isOpenLeft;
@@ -137,6 +138,7 @@ public class Core_Panels : Core
 	}
 	private void doCloseRight(GameObject obj)
 	{
+		if (OpenedRight != null && OpenedRight != obj) doCloseRight(OpenedRight);
 		addDelegate(panelsControl[obj], isOpenRight, GetFunc(obj));
 		OpenClose(panelsControl[obj], isOpenRight);
 		isOpenRight = !isOpenRight;
@@ -151,6 +153,7 @@ public class Core_Panels : Core
 	}
 	private void doCloseTop(GameObject obj)
 	{
+		if (OpenedTop != null && OpenedTop != obj) doCloseTop(OpenedTop);
 		addDelegate(panelsControl[obj], isOpenTop, GetFunc(obj));
 		OpenClose(panelsControl[obj], isOpenTop);
 		isOpenTop = !isOpenTop;
@@ -165,6 +168,7 @@ public class Core_Panels : Core
 	}
 	private void doCloseBot(GameObject obj)
 	{
+		if (OpenedBot != null && OpenedBot != obj) doCloseBot(OpenedBot);
 		addDelegate(panelsControl[obj], isOpenBot, GetFunc(obj));
 		OpenClose(panelsControl[obj], isOpenBot);
 		isOpenBot = !isOpenBot;

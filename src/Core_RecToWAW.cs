@@ -103,7 +103,7 @@ public class Core_RecToWAW : Core
 		{
 			WriteHeader();
 			recOutput = !recOutput;
-			Debug.Log("SaveRec = "+filePath+fileName);
+			Debug.Log("SaveRec = "+filePath+"/"+fileName);
 			string savedPath = filePath+"/"+fileName;
 			// The counter is kept in PlayerPrefs so numbering continues across runs; the next
 			// recording goes to Record(N+1).wav.
@@ -152,8 +152,8 @@ public class Core_RecToWAW : Core
 		int rescaleFactor = 32767;
 		for (int i = 0; i<dataSource.Length; i++)
 		{
-			// Samples outside -1..1 wrap around instead of clipping in the short cast.
-			intData[i] = (short)(dataSource[i] * rescaleFactor);
+			// Samples outside -1..1 are clipped, so the short cast does not wrap them around.
+			intData[i] = (short)(Mathf.Clamp(dataSource[i], -1f, 1f) * rescaleFactor);
 			Byte[] byteArr = new Byte[2];
 			byteArr = BitConverter.GetBytes(intData[i]);
 			byteArr.CopyTo(bytesData, i * 2);

@@ -157,15 +157,17 @@ public class Core_myplayer : Core {
 	
 	void DelFromPlayList(GameObject obj) {
 		// The "path" label holds the row's playlist index as written by FillPlaylist. Removing the
-		// current track falls back to the first one.
+		// current track falls back to the first one; removing one before it lowers its index.
 		playlist.RemoveAt(int.Parse(obj.transform.FindChild("path").GetComponent<UILabel>().text));
 		if(CurrentTrack == int.Parse(obj.transform.FindChild("path").GetComponent<UILabel>().text)) {
+			CurrentTrack = 0;
 			if(playlist.Count > 0) {
 				audio.clip = playlist[0];
 			} else {
 				audio.clip = null;
 			}
 		} else {
+			if(CurrentTrack > int.Parse(obj.transform.FindChild("path").GetComponent<UILabel>().text)) CurrentTrack--;
 			if(playlist.Count == 0) {
 				audio.clip = null;
 			}
@@ -276,6 +278,8 @@ public class Core_myplayer : Core {
 	void pause(GameObject obj) {
 		SetFunc(obj, "play");
 		SetSprite(obj, "b_round_play0");
+		// As in AllStop, a paused track does not advance to the next one.
+		CancelInvoke();
 		audio.Pause();
 	}
 

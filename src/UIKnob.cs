@@ -55,9 +55,9 @@ public class UIKnob : MonoBehaviour
         get { return this._angle; }
         set
         {
-            // Rotates by the difference between old and new angle, so _angle must always match the
-            // sprite's current rotation or the knob drifts.
-            foreground.RotateAround(foreground.position,new Vector3 (0,0,1),(this._angle - value));
+            // Rotates by the new angle minus the old one, so _angle must always match the sprite's
+            // current rotation or the knob drifts.
+            foreground.RotateAround(foreground.position,new Vector3 (0,0,1),(value - this._angle));
             this._angle = value;
         }
     }

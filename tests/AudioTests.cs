@@ -13,12 +13,12 @@ public class AudioTests : Scene
 	[Fact]
 	public void TappedFilesLoadIntoTheDeckPlaylistAsWavAndMp3()
 	{
-		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "song.mp3"), Path.Combine(music, "song.mp3"));
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "song.mp3"), Path.Combine(music, "SONG.MP3"));
 		Load(1, Wav("a.wav", 440, 1));
-		Load(1, Path.Combine(music, "song.mp3"));
-		Assert.Equal(new[] { "a", "song" }, Rows("grid1"));
+		Load(1, Path.Combine(music, "SONG.MP3"));
+		Assert.Equal(new[] { "a", "SONG" }, Rows("grid1"));
 		Run("click grid1/1", "wait 0.5");
-		Assert.Equal("song", Deck(1).clip.name);
+		Assert.Equal("SONG", Deck(1).clip.name);
 		Assert.InRange(Deck(1).clip.length, 1.9f, 2.2f);
 		Assert.True(Deck(1).isPlaying);
 	}
@@ -32,7 +32,8 @@ public class AudioTests : Scene
 		Assert.True(Deck(1).isPlaying);
 		Assert.Equal("b_round_pause1", Sprite("play1"));
 		Assert.Equal(Deck(1).time, float.Parse(Get<UILabel>("time1").text), 1);
-		Run("click play1", "wait 0.5");
+		Run("click play1", "wait 2");
+		Assert.Equal("a", Deck(1).clip.name);
 		Assert.False(Deck(1).isPlaying);
 		Assert.Equal("b_round_play0", Sprite("play1"));
 		Assert.Equal(0.5f, Deck(1).time, 1);
@@ -70,12 +71,12 @@ public class AudioTests : Scene
 		Assert.True(Deck(1).isPlaying);
 	}
 
+	void ThreeTracks() { foreach (string t in new[] { "a", "b", "c" }) Load(1, Wav(t + ".wav", 440, 1)); }
+
 	[Fact]
 	public void TappedRowPlaysAndARowSwipedFarEnoughLeaves()
 	{
-		Load(1, Wav("a.wav", 440, 1));
-		Load(1, Wav("b.wav", 440, 1));
-		Load(1, Wav("c.wav", 440, 1));
+		ThreeTracks();
 		Run("click grid1/1");
 		Assert.Equal("b", Deck(1).clip.name);
 		Run("drag grid1/0 300 0", "wait 0.1");
@@ -83,14 +84,24 @@ public class AudioTests : Scene
 		Run("drag grid1/0 50 0", "wait 0.1");
 		Assert.Equal(new[] { "b", "c" }, Get<Core_myplayer>("Player1").playlist.Select(c => c.name));
 		Assert.Equal(new[] { "b", "c" }, Rows("grid1"));
+		Run("click next1");
+		Assert.Equal("c", Deck(1).clip.name);
+	}
+
+	[Fact]
+	public void SwipingTheCurrentTrackGoesBackToTheFirst()
+	{
+		ThreeTracks();
+		Run("click grid1/2", "drag grid1/2 350 0", "wait 0.1");
+		Assert.Equal("a", Deck(1).clip.name);
+		Run("click next1");
+		Assert.Equal("b", Deck(1).clip.name);
 	}
 
 	[Fact]
 	public void RowsAfterASwipedRowPlayTheTrackTheyName()
 	{
-		Load(1, Wav("a.wav", 440, 1));
-		Load(1, Wav("b.wav", 440, 1));
-		Load(1, Wav("c.wav", 440, 1));
+		ThreeTracks();
 		Run("drag grid1/0 350 0", "wait 0.1");
 		Run("click " + Row("grid1", "c"));
 		Assert.Equal("c", Deck(1).clip.name);
@@ -204,6 +215,22 @@ public class AudioTests : Scene
 		Example.Host.Start();
 		Run("click rec", "wait 0.2", "click rec");
 		Assert.True(File.Exists(Record(1)));
+	}
+
+	[Fact]
+	public void RecorderClipsALoudMixAndLogsThePathItSaved()
+	{
+		Load(1, Wav("a.wav", 300, 2, 0.9f));
+		Load(2, Wav("b.wav", 300, 2, 0.9f));
+		Run("click grid1/0", "click grid2/0", "click Synch", "click rec", "wait 1", "click rec");
+		using (var reader = new WaveFileReader(Record(0)))
+		{
+			float[] samples = new float[(int)reader.SampleCount * 2];
+			int n = reader.ToSampleProvider().Read(samples, 0, samples.Length);
+			Assert.Equal(1, samples.Take(n).Max(), 3);
+			Assert.All(Enumerable.Range(2, n - 2), i => Assert.InRange(samples[i] - samples[i - 2], -0.5f, 0.5f));
+		}
+		Assert.Contains("SaveRec = " + Record(0), log.ToString());
 	}
 
 	[Fact]

@@ -17,10 +17,8 @@ public abstract class Scene : IDisposable
 
 	readonly string data = Directory.CreateTempSubdirectory("data").FullName;
 
-	/// <summary>swop is static, as in Unity: each test starts from the values of a fresh run.</summary>
 	protected Scene()
 	{
-		swop.volumeLeft = swop.volumeRight = swop.multiLeft = swop.multiRight = 1;
 		Application.persistentDataPath = data;
 		Console.SetOut(log);
 		Host.Start();

@@ -52,6 +52,14 @@ public class ScreenTests : Scene
 	}
 
 	[Fact]
+	public void AReloadedLevelSetsTheDeckVolumesFromItsCentredFader()
+	{
+		Run("drag fader 60 0", "click changescene", "click changescene");
+		Assert.Equal(0.5f, Get<UIScrollBar>("fader").value);
+		Assert.Equal(1, Get<AudioSource>("Player1").volume);
+	}
+
+	[Fact]
 	public void TiltMovesTheFaderOnlyWhenSwitchedOn()
 	{
 		Run("tilt 0.5", "wait 0.2");
@@ -67,6 +75,7 @@ public class ScreenTests : Scene
 	{
 		Run("drag pan1 0 50");
 		Assert.Equal(0.5f, Get<AudioSource>("Player1").pan, 4);
+		Assert.Equal(Quaternion.AngleAxis(-67.5f, new Vector3(0, 0, 1)).z, Obj("pan1/0").transform.rotation.z, 4);
 		Run("drag pan1 0 -100");
 		Assert.Equal(-0.5f, Get<AudioSource>("Player1").pan, 4);
 		Run("dblclick pan1");
@@ -96,7 +105,7 @@ public class ScreenTests : Scene
 		Assert.DoesNotContain("<<", Rows("grid1"));
 		Assert.Contains("showInterstitial", log.ToString());
 		foreach (string part in music.Split('/', StringSplitOptions.RemoveEmptyEntries)) Run("click " + Row("grid1", part));
-		Assert.Equal(new[] { "<<", "a.wav", "sub" }, Rows("grid1").OrderBy(r => r, StringComparer.Ordinal));
+		Assert.Equal(new[] { "<<", "LOUD.MP3", "a.wav", "sub" }, Rows("grid1").OrderBy(r => r, StringComparer.Ordinal));
 		Run("click " + Row("grid1", "<<"));
 		Assert.Contains(Path.GetFileName(music), Rows("grid1"));
 	}
@@ -129,6 +138,18 @@ public class ScreenTests : Scene
 		Assert.Equal(260, Obj("panelTop2").transform.localPosition.y, 2);
 		Assert.Equal(-260, Obj("panelBot1").transform.localPosition.y, 2);
 		Assert.NotNull(Obj("preset"));
+	}
+
+	[Fact]
+	public void ASecondButtonOfASideClosesThePanelOpenThereFirst()
+	{
+		Run("click OpenTop1", "wait 1.1", "click OpenTop2", "wait 1.1");
+		Assert.Equal(460, Obj("panelTop1").transform.localPosition.y, 2);
+		Assert.Equal(260, Obj("panelTop2").transform.localPosition.y, 2);
+		Assert.Equal("b_pads_crash0", Sprite("OpenTop1"));
+		Run("click OpenLeft1", "wait 1.1");
+		Assert.Equal(460, Obj("panelTop2").transform.localPosition.y, 2);
+		Assert.Equal(-490, Obj("panelLeft1").transform.localPosition.x, 2);
 	}
 
 	[Fact]

@@ -73,6 +73,7 @@ namespace UnityEngine
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
 		public static float Log10(float f) { return (float)Math.Log10(f); }
+		public static float Clamp(float f, float min, float max) { return Math.Max(min, Math.Min(max, f)); }
 	}
 
 	public static class Random
