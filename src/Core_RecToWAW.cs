@@ -103,8 +103,8 @@ public class Core_RecToWAW : Core
 		{
 			WriteHeader();
 			recOutput = !recOutput;
-			Debug.Log("SaveRec = "+filePath+"/"+fileName);
 			string savedPath = filePath+"/"+fileName;
+			Debug.Log("SaveRec = "+savedPath);
 			// The counter is kept in PlayerPrefs so numbering continues across runs; the next
 			// recording goes to Record(N+1).wav.
 			NofRec++;
