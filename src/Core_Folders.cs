@@ -174,7 +174,7 @@ public class Core_Folders : Core {
 		
 		
 		// When access is denied the browser moves up one level and retries; that repeats until a
-		// level can be read.
+		// level can be read, or stops at the top level, which has no parent.
 		try {
 			
 			
@@ -264,7 +264,7 @@ public class Core_Folders : Core {
 		}
 		catch (System.UnauthorizedAccessException){
 			
-			DirLoad(UpFolder(scr_path));
+			if(back != scr_path) DirLoad(back);
 			
 		} 
 	}

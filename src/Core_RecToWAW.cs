@@ -22,6 +22,7 @@ public class Core_RecToWAW : Core
 	private int headerSize;
 	private bool recOutput;
 	private FileStream fileStream ;
+	private readonly object fileLock = new object();
 	private float V_vis_time_start;
 	public float V_mnog = 1f;
 	public float Max_time_length = 180f;
@@ -88,8 +89,11 @@ public class Core_RecToWAW : Core
 		{
 			// The header is written before deleting because WriteHeader closes the stream, and an
 			// open file cannot be deleted on every platform.
-			WriteHeader();
-			recOutput = !recOutput;
+			lock (fileLock)
+			{
+				WriteHeader();
+				recOutput = !recOutput;
+			}
 			if (File.Exists(filePath+"/"+fileName))
 			{
 				File.Delete(filePath+"/"+fileName);
@@ -101,8 +105,11 @@ public class Core_RecToWAW : Core
 	{
 		if (recOutput)
 		{
-			WriteHeader();
-			recOutput = !recOutput;
+			lock (fileLock)
+			{
+				WriteHeader();
+				recOutput = !recOutput;
+			}
 			string savedPath = filePath+"/"+fileName;
 			Debug.Log("SaveRec = "+savedPath);
 			// The counter is kept in PlayerPrefs so numbering continues across runs; the next
@@ -132,7 +139,8 @@ public class Core_RecToWAW : Core
 		}
 	}
 	/// <summary>
-	/// Runs on the audio thread. V_mnog scales the gain before conversion.
+	/// Runs on the audio thread. V_mnog scales the gain before conversion. The samples are written
+	/// under the lock that also holds WriteHeader, so none land on the header or a closed stream.
 	/// </summary>
 	void OnAudioFilterRead (float[] data, int channels) 
 	{
@@ -141,8 +149,11 @@ public class Core_RecToWAW : Core
 		{
 			dataout[i]=data[i]*V_mnog;
 		}
-		if (recOutput) {
-			ConvertAndWrite (dataout);
+		lock (fileLock)
+		{
+			if (recOutput) {
+				ConvertAndWrite (dataout);
+			}
 		}
 	}
 	void ConvertAndWrite (float[] dataSource) 

@@ -230,7 +230,8 @@ public class Core_myplayer : Core {
 	
 	void next(GameObject obj) {
 		// Wraps to the first track at the end, e.g. with 3 tracks index 2 becomes 0. With repeat
-		// on, the index stays and the same clip replays.
+		// on, the index stays and the same clip replays. An empty playlist leaves the deck as it is.
+		if(playlist.Count == 0) return;
 		if(CurrentTrack + 1 < playlist.Count) {
 			if(!isRepeat) CurrentTrack++;
 		} else {
@@ -252,6 +253,7 @@ public class Core_myplayer : Core {
 
 	void prev(GameObject obj) {
 		// Wraps from the first track to the last.
+		if(playlist.Count == 0) return;
 		if(CurrentTrack - 1 >= 0) {
 			if(!isRepeat) CurrentTrack--;
 		} else {
