@@ -136,7 +136,7 @@ public abstract class Core :MonoBehaviour {
 	/// </summary>
 	public List<ListGO> GetObjByFunc(string func){
 		
-		List<ListGO> biba = new List<ListGO>();
+		List<ListGO> found = new List<ListGO>();
 		
 		for (int i=0; i<buttons.Count;i++) {
 			
@@ -144,14 +144,14 @@ public abstract class Core :MonoBehaviour {
 				
 			{
 				
-				biba.Add(new ListGO(i, buttons[i] ) );
+				found.Add(new ListGO(i, buttons[i] ) );
 				
 				
 			}
 			
 		}
 		
-		return biba;
+		return found;
 	}
 	
 	/// <summary>

@@ -118,15 +118,15 @@ public class Core_RecToWAW : Core
 			PlayerPrefs.SetInt("NofRec",NofRec);
 			NofRec = PlayerPrefs.GetInt("NofRec", 0);
 			fileName = "Record"+NofRec+".wav";
-			GameObject mm = Instantiate(PrefabPathVisual) as GameObject;
-			mm.gameObject.transform.parent = PathWidget.transform;
-			mm.transform.localScale = new Vector3(1, 1, 1);
-			mm.transform.position = PathWidget.transform.position;
-			mm.GetComponent<UISprite>().width = PathWidget.GetComponent<UIWidget>().width;
-			mm.GetComponent<UISprite>().height = PathWidget.GetComponent<UIWidget>().height;
-			mm.transform.FindChild("Label").GetComponent<UILabel>().text = savedPath;
-			mm.GetComponent<destroyPathVisual>().SaveRec = GetObjByFunc("save")[0].GO;
-			mm.GetComponent<destroyPathVisual>().Associate(mm.GetComponent<destroyPathVisual>().SaveRec,"SaveRec");
+			GameObject pathVisual = Instantiate(PrefabPathVisual) as GameObject;
+			pathVisual.gameObject.transform.parent = PathWidget.transform;
+			pathVisual.transform.localScale = new Vector3(1, 1, 1);
+			pathVisual.transform.position = PathWidget.transform.position;
+			pathVisual.GetComponent<UISprite>().width = PathWidget.GetComponent<UIWidget>().width;
+			pathVisual.GetComponent<UISprite>().height = PathWidget.GetComponent<UIWidget>().height;
+			pathVisual.transform.FindChild("Label").GetComponent<UILabel>().text = savedPath;
+			pathVisual.GetComponent<destroyPathVisual>().SaveRec = GetObjByFunc("save")[0].GO;
+			pathVisual.GetComponent<destroyPathVisual>().Associate(pathVisual.GetComponent<destroyPathVisual>().SaveRec,"SaveRec");
 		}
 	}
 	void StartWriting (string name) 

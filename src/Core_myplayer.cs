@@ -319,8 +319,8 @@ public class Core_myplayer : Core {
 	/// only read in Update.
 	/// </summary>
 	void OnAudioFilterRead(float[] data, int channels) {
-		float[] tmpD_l = new float[data.Length / 2];
-		float[] tmpD_i = new float[data.Length / 2];
+		float[] LImag = new float[data.Length / 2];
+		float[] RImag = new float[data.Length / 2];
 		float[] LData = new float[data.Length / 2];
 		float[] RData = new float[data.Length / 2];
 		float[] spectrum = new float[data.Length / 4];
@@ -330,17 +330,17 @@ public class Core_myplayer : Core {
 			LData[j] = data[i];
 			RData[j] = data[i+1];
 
-			tmpD_l[j] = 0;
-			tmpD_i[j] = 0;
+			LImag[j] = 0;
+			RImag[j] = 0;
 		}
 		
 		// After each call, the channel's data and zeroed arrays are read as real and imaginary
 		// parts.
-		FFT.Fft(LData, tmpD_l, 1);
-		FFT.Fft(RData, tmpD_i, 1);
+		FFT.Fft(LData, LImag, 1);
+		FFT.Fft(RData, RImag, 1);
 
 		for (int i = 0; i < spectrum.Length; i++) {
-			spectrum[i] = Mathf.Sqrt( (LData[i]*LData[i]) + (tmpD_l[i]*tmpD_l[i])) + Mathf.Sqrt( (RData[i]*RData[i]) + (tmpD_i[i]*tmpD_i[i]));
+			spectrum[i] = Mathf.Sqrt( (LData[i]*LData[i]) + (LImag[i]*LImag[i])) + Mathf.Sqrt( (RData[i]*RData[i]) + (RImag[i]*RImag[i]));
 		}
 		
 		for (int i = 0; i < equalizer.Length; i++) {
