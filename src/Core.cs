@@ -165,7 +165,7 @@ public abstract class Core :MonoBehaviour {
 	
 	public void enable(){
 		
-		Core_button.WasStar += new delegate_default(_Start_event);
+		Core_button.WasStart += new delegate_default(_Start_event);
 		Core_button.WasClick += new delegate_default(_OnClick_event);
 		Core_button.WasDoubleClick += new delegate_default(_OnDoubleClick_event);
 		Core_button.WasPress += new delegate_onpress(_OnPress_event);
@@ -183,7 +183,7 @@ public abstract class Core :MonoBehaviour {
 	/// </summary>
 	public void disable(){
 		
-		Core_button.WasStar -= new delegate_default(_Start_event);
+		Core_button.WasStart -= new delegate_default(_Start_event);
 		Core_button.WasClick -= new delegate_default(_OnClick_event);
 		Core_button.WasDoubleClick -= new delegate_default(_OnDoubleClick_event);
 		Core_button.WasPress -= new delegate_onpress(_OnPress_event);

@@ -11,7 +11,7 @@ public class Core_button : MonoBehaviour
 	[HideInInspector]
 	public Dictionary<int,string> funcs = new Dictionary <int, string>();
 
-	public static event Core.delegate_default WasStar;
+	public static event Core.delegate_default WasStart;
 	public static event Core.delegate_default WasClick;
 	public static event Core.delegate_default WasDoubleClick;
 	public static event Core.delegate_onpress WasPress;
@@ -21,7 +21,7 @@ public class Core_button : MonoBehaviour
 
 	void Start()
 	{
-		WasStar(gameObject,funcs.Keys.ToList());
+		WasStart(gameObject,funcs.Keys.ToList());
 	}
 
 	void OnClick()
