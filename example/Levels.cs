@@ -183,7 +183,7 @@ public static class Levels
 		Core<destroyPathVisual>(marker, 11);
 		marker.AddComponent<TweenAlpha>().duration = 3;
 		Widget<UILabel>("Label", marker, 300);
-		Core_RecToWAW recorder = Core<Core_RecToWAW>(camera, 9, Button("rec", "b_round_rec0"), "start", Button("recStop"), "stop");
+		Core_RecToWAV recorder = Core<Core_RecToWAV>(camera, 9, Button("rec", "b_round_rec0"), "start", Button("recStop"), "stop");
 		recorder.PathWidget = Widget<UIWidget>("pathWidget", null, 300).gameObject;
 		recorder.PrefabPathVisual = marker;
 

@@ -248,7 +248,7 @@ public class AudioTests : Scene
 	[Fact]
 	public void RecorderSavesByItselfAfterMaxTimeLength()
 	{
-		Get<Core_RecToWAW>("Camera").Max_time_length = 0.5f;
+		Get<Core_RecToWAV>("Camera").Max_time_length = 0.5f;
 		Run("click rec", "wait 0.7");
 		Assert.True(File.Exists(Record(0)));
 		Assert.Equal(Record(0), Label("pathWidget/0"));

@@ -6,7 +6,7 @@ using System.IO;
 /// Taps the audio output in OnAudioFilterRead and streams it to a 16-bit stereo WAV, leaving 44
 /// blank bytes that WriteHeader fills in on stop.
 /// </summary>
-public class Core_RecToWAW : Core 
+public class Core_RecToWAV : Core 
 {
 	public GameObject PathWidget = null;
 	public GameObject PrefabPathVisual = null;
@@ -34,7 +34,7 @@ public class Core_RecToWAW : Core
 	
 	private float[] spectrum = new float[2048];
 
-	public Core_RecToWAW()
+	public Core_RecToWAV()
 	{}
 
 	public override void _Start(GameObject obj)
