@@ -385,9 +385,7 @@ public class Core_Folders : Core {
 	{
 		AudioClip new_clip = null;
 
-		string type = string.Empty;
-
-		type = GetPostfixByPath(path);
+		string type = GetPostfixByPath(path);
 		// Three URL forms are tried in turn, and the first one without an error is used.
 		WWW www = new WWW("file: //"+path);
 		yield return www;

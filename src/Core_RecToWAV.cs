@@ -165,8 +165,7 @@ public class Core_RecToWAV : Core
 		{
 			// Samples outside -1..1 are clipped, so the short cast does not wrap them around.
 			intData[i] = (short)(Mathf.Clamp(dataSource[i], -1f, 1f) * rescaleFactor);
-			Byte[] byteArr = new Byte[2];
-			byteArr = BitConverter.GetBytes(intData[i]);
+			Byte[] byteArr = BitConverter.GetBytes(intData[i]);
 			byteArr.CopyTo(bytesData, i * 2);
 		}
 		fileStream.Write (bytesData, 0, bytesData.Length);

@@ -76,7 +76,7 @@ public class rotate : MonoBehaviour {
                 Substrate.transform.position.y);
             centerpos = this.transform.localPosition;
             // The collider radius is half the sprite height, so the whole disc takes presses.
-            GetComponent<SphereCollider>().radius =((UISprite)transform.GetChild(0).GetComponent<UISprite>()).height / 2;
+            GetComponent<SphereCollider>().radius =transform.GetChild(0).GetComponent<UISprite>().height / 2;
             isfirst = 0;
         }
     }
